@@ -1,0 +1,48 @@
+using System;
+using System.ComponentModel;
+using System.Web;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+
+namespace pd.net.Administrate
+{
+	/// <summary>
+	/// Summary description for _Default.
+	/// </summary>
+	public class _Default : System.Web.UI.Page
+	{
+		protected System.Web.UI.HtmlControls.HtmlGenericControl cBaseHref;
+
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+
+		}
+
+		#region Web Form Designer generated code
+		/// <summary>
+		/// Wiring happens in OnInit so Page_Load is attached before Load is raised. base.OnInit
+		/// then raises Init to other handlers.
+		/// </summary>
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.Load += new System.EventHandler(this.Page_Load);
+
+		}
+		#endregion
+	}
+}
