@@ -65,23 +65,23 @@ namespace pd.net
 			}
 			string myPath = Path.GetDirectoryName(this.Context.Parameters["assemblypath"]);
 			string parentPath = Directory.GetParent(myPath).FullName;
-			if (File.Exists(parentPath+@"\web.config") == false) {
+			if (File.Exists(Path.Combine(parentPath, "web.config")) == false) {
 				throw new InstallException("Could not find your web.config file, please verify your installer");
 			}
-			if (File.Exists(parentPath+@"\users.config") == false) {
+			if (File.Exists(Path.Combine(parentPath, "Users.config")) == false) {
 				throw new InstallException("Could not find your users.config file, please verify your installer");
 			}
-			StreamReader sr = new StreamReader(parentPath+@"\web.config");
+			StreamReader sr = new StreamReader(Path.Combine(parentPath, "web.config"));
 			string strWeb = sr.ReadToEnd();
 			sr.Close();
-			sr = new StreamReader(parentPath+@"\users.config");
+			sr = new StreamReader(Path.Combine(parentPath, "Users.config"));
 			string strUser = sr.ReadToEnd();
 			sr.Close();
-			StreamWriter sw = new StreamWriter(parentPath+@"\web.config");
+			StreamWriter sw = new StreamWriter(Path.Combine(parentPath, "web.config"));
 			sw.Write(string.Format(strWeb, this.Context.Parameters["ADMINUSER"].ToString().Trim(), this.Context.Parameters["ADMINPASS"].ToString().Trim() ));
 			sw.Flush();
 			sw.Close();
-			sw = new StreamWriter(parentPath + @"\users.config");
+			sw = new StreamWriter(Path.Combine(parentPath, "Users.config"));
 			sw.Write(string.Format(strUser, this.Context.Parameters["AUTHUSER"].ToString().Trim(), FormsAuthentication.HashPasswordForStoringInConfigFile(this.Context.Parameters["AUTHPASS"], "SHA1")));
 			sw.Flush();
 			sw.Close();
