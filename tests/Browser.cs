@@ -81,7 +81,7 @@ namespace pd.net.Tests
 		/// <summary>Follows a grid command link (Select, View) of the row that names the service.</summary>
 		public string Command(string service, string command)
 		{
-			foreach (string row in Html.Split(new string[] { "<tr>" }, StringSplitOptions.None))
+			foreach (string row in Html.Split(new string[] { "<tr" }, StringSplitOptions.None))
 			{
 				if (row.Contains("<td>" + service + "</td>"))
 					return PostBack(command, row);

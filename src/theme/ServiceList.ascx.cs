@@ -267,32 +267,8 @@ namespace pd.net.theme
 		private string GetServiceFriendlyNameFromIndex(int ItemIndex)
 		{
 			DataView dv = new DataView(clsSvcstat.Services);
-			dv.Sort = Session["__SortExpression"].ToString() + " " + Session["__SortDirection"].ToString();
-			string strRowFilter;
-			try 
-			{
-				if (Session["__Filter"] == null) 
-				{
-					strRowFilter = "";
-				}
-				else 
-				{
-					if ((bool) Session["__Filter"] == true) 
-					{
-						strRowFilter = "IsFireDaemon = true";
-					}
-					else 
-					{
-						strRowFilter = "";
-					}
-				}
-			}
-			catch 
-			{
-				strRowFilter = "";
-			}
-			dv.RowFilter = strRowFilter;
-			return dv[ItemIndex]["DisplayName"].ToString();
+			dv.RowFilter = "ServiceName = '" + GetServiceNameFromIndex(ItemIndex).Replace("'", "''") + "'";
+			return dv[0]["DisplayName"].ToString();
 		}
 
 		#region Web Form Designer generated code

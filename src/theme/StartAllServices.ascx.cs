@@ -22,6 +22,7 @@ namespace pd.net.theme {
 				divWait.Visible = true;
 				divSuccess.Visible = false;
 			} else {
+				clsSvcstat = clsSvc.RetrieveServiceStats();
 				DataView dview = new DataView(clsSvcstat.Services);
 				string svc = (string)Session["ServicesText"];
 				string[] services = (string[])Session["Services"];
@@ -40,8 +41,8 @@ namespace pd.net.theme {
 					}
 				}
 
-				divWait.Visible = true;
-				divSuccess.Visible = false;
+				divWait.Visible = false;
+				divSuccess.Visible = true;
 			}
 			clsSvcstat = clsSvc.RetrieveServiceStats();
 			HttpContext.Current.Cache.Insert("ServiceStats", clsSvcstat, null, DateTime.Now.AddMinutes(2.0), System.TimeSpan.Zero);
