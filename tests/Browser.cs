@@ -30,7 +30,7 @@ namespace pd.net.Tests
 		{
 			Browser b = new Browser();
 			b.Get("Logon.aspx");
-			b.Post(new Dictionary<string, string> { { "txtEmail", email }, { "txtPassword", password }, { "btnSignOn", "Sign On" } });
+			b.Post("txtEmail", email, "txtPassword", password, "btnSignOn", "Sign On");
 			return b;
 		}
 
@@ -44,8 +44,8 @@ namespace pd.net.Tests
 			return Send(new Uri(Root, path), null);
 		}
 
-		/// <summary>Posts the page's form back with its hidden fields and the given ones.</summary>
-		public string Post(Dictionary<string, string> fields, string eventTarget = null)
+		/// <summary>Posts the page's form back with its hidden fields and the given name, value pairs.</summary>
+		public string Post(params string[] fields)
 		{
 			Dictionary<string, string> form = new Dictionary<string, string>();
 			foreach (Match m in Regex.Matches(Html, "<input[^>]*type=\"hidden\"[^>]*>"))
@@ -55,38 +55,38 @@ namespace pd.net.Tests
 				if (name.Success)
 					form[name.Groups[1].Value] = WebUtility.HtmlDecode(value.Groups[1].Value);
 			}
-			if (eventTarget != null)
-				form["__EVENTTARGET"] = eventTarget;
-			foreach (KeyValuePair<string, string> f in fields)
-				form[f.Key] = f.Value;
+			for (int i = 0; i < fields.Length; i += 2)
+				form.Remove(fields[i]);
 			StringBuilder body = new StringBuilder();
 			foreach (KeyValuePair<string, string> f in form)
 				body.Append(Uri.EscapeDataString(f.Key)).Append('=').Append(Uri.EscapeDataString(f.Value)).Append('&');
+			for (int i = 0; i < fields.Length; i += 2)
+				body.Append(Uri.EscapeDataString(fields[i])).Append('=').Append(Uri.EscapeDataString(fields[i + 1])).Append('&');
 			return Send(Address, body.ToString());
 		}
 
 		/// <summary>Clicks an image button, such as Body1$ibtnFilter.</summary>
 		public string Click(string imageButton)
 		{
-			return Post(new Dictionary<string, string> { { imageButton + ".x", "1" }, { imageButton + ".y", "1" } });
+			return Post(imageButton + ".x", "1", imageButton + ".y", "1");
 		}
 
 		/// <summary>Follows the first postback link with the given text, such as a grid's sort header.</summary>
 		public string PostBack(string linkText, string html = null)
 		{
 			Match m = Regex.Match(html ?? Html, "__doPostBack\\((?:'|&#39;)([^'&]+)(?:'|&#39;)[^>]*>" + linkText + "<");
-			return Post(new Dictionary<string, string>(), m.Groups[1].Value);
+			return Post("__EVENTTARGET", m.Groups[1].Value);
 		}
 
-		/// <summary>Follows a grid command link (Select, View) of the row that names the service.</summary>
-		public string Command(string service, string command)
+		/// <summary>Follows a grid command link (Select, View, Edit) of the row whose cell holds the key.</summary>
+		public string Command(string key, string command)
 		{
 			foreach (string row in Html.Split(new string[] { "<tr" }, StringSplitOptions.None))
 			{
-				if (row.Contains("<td>" + service + "</td>"))
+				if (row.Contains("<td>" + key + "</td>"))
 					return PostBack(command, row);
 			}
-			throw new Exception(service + " is not in the list");
+			throw new Exception(key + " is not in the list");
 		}
 
 		/// <summary>The service names of the grid, in its order.</summary>

@@ -21,7 +21,8 @@
 				Wrapped services running: <asp:Label id="FDServicesRunning" runat="server" /><br />
 				Wrapped services stopped: <asp:Label id="FDServicesStopped" runat="server" /><br />
 				All services running: <asp:Label id="ServicesRunning" runat="server" /><br />
-				All services stopped: <asp:Label id="ServicesStopped" runat="server" />
+				All services stopped: <asp:Label id="ServicesStopped" runat="server" /><br />
+				<a href="Administrate/Default.aspx">Administration</a>
 			</div>
 		</td>
 	</tr>
