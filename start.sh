@@ -22,7 +22,7 @@ find "$RUN" -name '*.cs' -o -name '*.csproj' | xargs rm -f
 mono stubs/installutil/bin/installutil.exe "$RUN/bin/pd.net.dll" "AUTHUSER=$1" "AUTHPASS=$2" "ADMINUSER=${3:-$(id -un)}" "ADMINPASS=${4:-}"
 setsid fastcgi-mono-server4 /applications=/:"$RUN" /socket=tcp:127.0.0.1:$FCGI > "$RUN/fastcgi.log" 2>&1 < /dev/null &
 echo $! > "$RUN/fastcgi.pid"
-sed -e "s/@PORT@/$PORT/" -e "s/@FCGI@/$FCGI/" nginx.conf > "$RUN/nginx.conf"
+sed -e "s/@PORT@/$PORT/" -e "s/@FCGI@/$FCGI/" -e "s/@USER@/$(id -un)/" nginx.conf > "$RUN/nginx.conf"
 nginx -p "$RUN" -c "$RUN/nginx.conf" -e "$RUN/nginx-error.log"
 for i in $(seq 60); do
 	curl -sf -o /dev/null "http://127.0.0.1:$PORT/Logon.aspx" && break

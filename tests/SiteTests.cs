@@ -71,6 +71,8 @@ namespace pd.net.Tests
 			b.Command("PlainStop", "Select");
 			Assert.EndsWith("button_start.gif", b.Image("Body1_ibtnSvcStopStart"));
 			Assert.EndsWith("button_restart_dead.gif", b.Image("Body1_ibtnSvcRestart"));
+			b.Get(b.Image("Body1_ibtnSvcRestart"));
+			Assert.Equal("/theme/images/button_restart_dead.gif", b.Address.AbsolutePath);
 		}
 
 		[Fact]

@@ -2,14 +2,14 @@
 <table>
 	<tr>
 		<td valign="top">
-			<asp:ImageButton id="ibtnSvcList" runat="server" AlternateText="List" />
-			<asp:ImageButton id="ibtnSvcStopStart" runat="server" AlternateText="Stop / Start" />
-			<asp:ImageButton id="ibtnSvcRestart" runat="server" AlternateText="Restart" />
-			<asp:ImageButton id="ibtnSvcStartAll" runat="server" AlternateText="Start All" />
-			<asp:ImageButton id="ibtnSvcStopAll" runat="server" AlternateText="Stop All" />
-			<asp:ImageButton id="ibtnFilter" runat="server" AlternateText="Filter" />
-			<asp:ImageButton id="ibtnAbout" runat="server" AlternateText="About" />
-			<asp:ImageButton id="ibtnLogOff" runat="server" AlternateText="Log Off" />
+			<asp:ImageButton id="ibtnSvcList" runat="server" AlternateText="List" ToolTip="List" />
+			<asp:ImageButton id="ibtnSvcStopStart" runat="server" AlternateText="Stop / Start" ToolTip="Stop / Start" />
+			<asp:ImageButton id="ibtnSvcRestart" runat="server" AlternateText="Restart" ToolTip="Restart" />
+			<asp:ImageButton id="ibtnSvcStartAll" runat="server" AlternateText="Start All" ToolTip="Start All" />
+			<asp:ImageButton id="ibtnSvcStopAll" runat="server" AlternateText="Stop All" ToolTip="Stop All" />
+			<asp:ImageButton id="ibtnFilter" runat="server" AlternateText="Filter" ToolTip="Filter" />
+			<asp:ImageButton id="ibtnAbout" runat="server" AlternateText="About" ToolTip="About" />
+			<asp:ImageButton id="ibtnLogOff" runat="server" AlternateText="Log Off" ToolTip="Log Off" />
 		</td>
 		<td valign="top">
 			<asp:Repeater id="rptSvcs" runat="server">
