@@ -31,6 +31,11 @@ namespace System.Management
 			name = path.Substring(start, path.LastIndexOf('\'') - start).Replace("\\'", "'");
 		}
 
+		internal ManagementObject(Hashtable service)
+		{
+			name = (string)service["Name"];
+		}
+
 		public object this[string propertyName]
 		{
 			get
@@ -111,7 +116,7 @@ namespace System.Management
 		{
 			ArrayList list = new ArrayList();
 			foreach (Hashtable service in ManagementObject.Load())
-				list.Add(new ManagementObject("Win32_Service.Name='" + ((string)service["Name"]).Replace("'", "\\'") + "'"));
+				list.Add(new ManagementObject(service));
 			return new ManagementObjectCollection(list);
 		}
 	}
