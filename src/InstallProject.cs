@@ -82,7 +82,7 @@ namespace pd.net
 			sw.Flush();
 			sw.Close();
 			sw = new StreamWriter(Path.Combine(parentPath, "Users.config"));
-			sw.Write(string.Format(strUser, this.Context.Parameters["AUTHUSER"].ToString().Trim(), FormsAuthentication.HashPasswordForStoringInConfigFile(this.Context.Parameters["AUTHPASS"], "SHA1")));
+			sw.Write(string.Format(strUser, this.Context.Parameters["AUTHUSER"].ToString().Trim(), classes.PasswordHash.Create(this.Context.Parameters["AUTHPASS"])));
 			sw.Flush();
 			sw.Close();
 		}

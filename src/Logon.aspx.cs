@@ -71,15 +71,12 @@ namespace pd.net
 				DataRow[] drRows = primary.Select(strQuery);
 				
 				if(drRows != null && drRows.Length > 0) {
-					//Using the forms authentication service we hash the
-					//entered password
-					string strPassword = FormsAuthentication.HashPasswordForStoringInConfigFile(txtPassword.Text,"sha1");
 					bool userAuth = false;
 					// loop through each result
 					foreach (DataRow drRow in drRows) {
-						//Compare the hash against the stored one
+						//Hash the entered password with the stored one's salt
 						//and see if they match.
-						if (string.Compare(strPassword, drRow["UserPassword"].ToString()) == 0) {
+						if (classes.PasswordHash.Matches(txtPassword.Text, drRow["UserPassword"].ToString())) {
 							Session.Add("ServicesText", drRow["Services"].ToString());
 							if (drRow["Services"].ToString().IndexOf(' ') != -1) {
 								Session.Add("Services", drRow["Services"].ToString().Split(' '));

@@ -30,6 +30,13 @@ namespace pd.net.Tests
 			Assert.Equal("/Logon.aspx", b.Address.AbsolutePath);
 		}
 
+		static string Stored(string email)
+		{
+			DataSet users = new DataSet();
+			users.ReadXml(Path.Combine(Browser.Site, "Users.config"));
+			return users.Tables[0].Select("UserEmail='" + email + "'")[0]["UserPassword"].ToString();
+		}
+
 		static void Add(Browser b, string email, string password, string repeat)
 		{
 			b.Get("Administrate/AddUser.aspx");
@@ -49,6 +56,7 @@ namespace pd.net.Tests
 			Assert.Equal("/Administrate/Default.aspx", b.Address.AbsolutePath);
 			Assert.Contains("<td>added@example.com</td><td>User</td><td>PlainRun WrapStop</td>", b.Html);
 			Assert.Equal(new[] { "PlainRun", "WrapStop" }, Browser.SignOn("added@example.com", "addedpass").Rows());
+			Assert.NotEqual(Browser.Sha1("addedpass"), Stored("added@example.com"));
 		}
 
 		static void Edit(string email, params string[] fields)
@@ -74,6 +82,7 @@ namespace pd.net.Tests
 			Edit("edited@example.com", "EditUser1$txtUserEmail", "edited@example.com", "EditUser1$txtPassword", "newpass", "EditUser1$txtPasswordRpt", "newpass",
 				"EditUser1$cbAdmin", "on", "EditUser1$cbUser", "on", "EditUser1$rbServices", "all", "EditUser1$btnAdd", "Save");
 			Assert.Contains("Invalid Credentials", Browser.SignOn("edited@example.com", "oldpass").Html);
+			Assert.NotEqual(Browser.Sha1("newpass"), Stored("edited@example.com"));
 			Browser b = Browser.SignOn("edited@example.com", "newpass");
 			Assert.Equal(5, b.Rows().Count);
 			Assert.Contains("Body1_divServiceInfo", b.Html);

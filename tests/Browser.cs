@@ -136,9 +136,14 @@ namespace pd.net.Tests
 			ds.ReadXml(path);
 			foreach (DataRow old in ds.Tables[0].Select("UserEmail='" + email + "'"))
 				old.Delete();
-			string hash = BitConverter.ToString(SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(password))).Replace("-", "");
-			ds.Tables[0].Rows.Add(email, hash, roles, services);
+			ds.Tables[0].Rows.Add(email, Sha1(password), roles, services);
 			ds.WriteXml(path);
+		}
+
+		/// <summary>The unsalted form in which Users.config held passwords before they were salted.</summary>
+		public static string Sha1(string password)
+		{
+			return BitConverter.ToString(SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(password))).Replace("-", "");
 		}
 	}
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace pd.net.Tests
@@ -32,7 +34,9 @@ namespace pd.net.Tests
 			Assert.Contains("userName=\"sysuser\" password=\"syspass\"", File.ReadAllText(Path.Combine(dir, "web.config")));
 			string users = File.ReadAllText(Path.Combine(dir, "Users.config"));
 			Assert.Contains("<UserEmail>first@example.com</UserEmail>", users);
-			Assert.Contains("<UserPassword>F0578F1E7174B1A41C4EA8C6E17F7A8A3B88C92A</UserPassword>", users);
+			Match stored = Regex.Match(users, "<UserPassword>([^<:]+):([^<]+)</UserPassword>");
+			byte[] hash = new Rfc2898DeriveBytes("pass1", Convert.FromBase64String(stored.Groups[1].Value), 10000).GetBytes(20);
+			Assert.Equal(Convert.ToBase64String(hash), stored.Groups[2].Value);
 
 			Process missing = Install(dir, "AUTHUSER=first@example.com", "AUTHPASS=pass1", "ADMINUSER=sysuser");
 			Assert.NotEqual(0, missing.ExitCode);

@@ -159,7 +159,7 @@ namespace pd.net.Administrate.theme
 				}
 
 				// Encode password
-				string pwd = FormsAuthentication.HashPasswordForStoringInConfigFile(txtPassword.Text, "SHA1");
+				string pwd = classes.PasswordHash.Create(txtPassword.Text);
 
 				DataRow dr = ds.Tables[0].NewRow();
 				dr["UserEmail"] = this.txtUserEmail.Text;

@@ -271,7 +271,7 @@ namespace pd.net.Administrate.theme
 				// Encode password
 				if (txtPassword.Text.Length > 3)
 				{
-					pwd = FormsAuthentication.HashPasswordForStoringInConfigFile(txtPassword.Text, "SHA1");
+					pwd = classes.PasswordHash.Create(txtPassword.Text);
 				}
 				
 				DataRow dr = ds.Tables[0].NewRow();
