@@ -51,12 +51,10 @@ namespace pd.net.theme {
     protected void Page_Load(object sender, EventArgs e) {
 #region Page Init
 
-      if (HttpContext.Current.Cache["ServiceStats"] == null) {
+      clsSvcstat = (clsServiceStats)HttpContext.Current.Cache["ServiceStats"];
+      if (clsSvcstat == null) {
         clsSvcstat = this.clsSvc.RetrieveServiceStats();
         HttpContext.Current.Cache.Insert("ServiceStats", clsSvcstat, null, DateTime.Now.AddMinutes(2), TimeSpan.Zero);
-      }
-      else {
-        clsSvcstat = (clsServiceStats)HttpContext.Current.Cache["ServiceStats"];
       }
 #endregion
 

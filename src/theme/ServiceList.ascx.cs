@@ -25,14 +25,11 @@ namespace pd.net.theme
 		{
 			// Absolute two-minute expiry with no sliding window. Counts and rows can lag the real
 			// service state by up to two minutes, and all sessions share them.
-			if (Context.Cache["ServiceStats"] == null)
+			clsSvcstat = (classes.clsServiceStats)Context.Cache["ServiceStats"];
+			if (clsSvcstat == null)
 			{
 				clsSvcstat = clsSvc.RetrieveServiceStats();
 				Context.Cache.Insert("ServiceStats", clsSvcstat, null, DateTime.Now.AddMinutes(2), TimeSpan.Zero);
-			}
-			else
-			{
-				clsSvcstat = (classes.clsServiceStats)Context.Cache["ServiceStats"];
 			}
 
 			// The grid is bound only on first load. On postback the sort handler rebinds it

@@ -29,11 +29,10 @@ namespace pd.net.theme
 
 
 		private void Page_Load(object sender, System.EventArgs e) {
-			if (HttpContext.Current.Cache["ServiceStats"]==null) {
+			clsSvcstat=(pd.net.classes.clsServiceStats)HttpContext.Current.Cache["ServiceStats"];
+			if (clsSvcstat==null) {
 				clsSvcstat = clsSvc.RetrieveServiceStats();
 				HttpContext.Current.Cache.Insert("ServiceStats", clsSvcstat, null, DateTime.Now.AddMinutes(2.0), System.TimeSpan.Zero);
-			} else {
-				clsSvcstat=(pd.net.classes.clsServiceStats)HttpContext.Current.Cache["ServiceStats"];
 			}
 
 
@@ -56,6 +55,9 @@ namespace pd.net.theme
 
 			DataView dview = new DataView(clsSvcstat.Services);
 			dview.RowFilter = "ServiceName = '" + svc.Replace("'", "''") + "'";
+			if (dview.Count == 0) {
+				Response.Redirect("Default.aspx", true);
+			}
 			DataRowView drv = dview[0];
 			txtDescription.Text = drv["Description"].ToString();
 			txtDisplayName.Text = drv["DisplayName"].ToString();
@@ -104,6 +106,7 @@ namespace pd.net.theme
 			clsSvcstat = clsSvc.RetrieveServiceStats();
 			HttpContext.Current.Cache.Remove("ServiceStats");
 				HttpContext.Current.Cache.Insert("ServiceStats", clsSvcstat, null, DateTime.Now.AddMinutes(2.0), System.TimeSpan.Zero);
+			Page_Load(sender, e);
 		}
 
 		protected bool IsInArray(string item, string[] array) {

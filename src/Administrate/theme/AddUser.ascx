@@ -32,3 +32,4 @@
 	</tr>
 </table>
 <asp:Button id="btnAdd" runat="server" Text="Add" />
+<asp:Label id="lblMsg" runat="server" />

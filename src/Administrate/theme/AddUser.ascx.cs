@@ -26,6 +26,7 @@ namespace pd.net.Administrate.theme
 		protected System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator1;
 		protected System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator2;
 		protected System.Web.UI.WebControls.Button btnAdd;
+		protected System.Web.UI.WebControls.Label lblMsg;
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
@@ -112,6 +113,12 @@ namespace pd.net.Administrate.theme
 						
 				ds.ReadXml(SR);
 				FS.Close();
+
+				if (ds.Tables[0].Select("UserEmail='" + txtUserEmail.Text.Replace("'", "''") + "'").Length > 0)
+				{
+					lblMsg.Text = "A user with this e-mail already exists.";
+					return;
+				}
 
 				// Determine role
 				string role = "";

@@ -14,7 +14,7 @@ Leave the password empty to keep the old one.
 	<tr>
 		<td>Repeat password:</td>
 		<td><asp:TextBox id="txtPasswordRpt" runat="server" TextMode="Password" />
-			<asp:CompareValidator id="CompareValidator1" runat="server" ControlToValidate="txtPasswordRpt" ControlToCompare="txtPassword" ErrorMessage="The passwords do not match." /></td>
+			<asp:CompareValidator id="CompareValidator1" runat="server" ControlToValidate="txtPassword" ControlToCompare="txtPasswordRpt" ErrorMessage="The passwords do not match." /></td>
 	</tr>
 	<tr>
 		<td>Roles:</td>

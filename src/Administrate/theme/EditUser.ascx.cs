@@ -170,6 +170,11 @@ namespace pd.net.Administrate.theme
 
 		private void btnAdd_Click(object sender, System.EventArgs e)
 		{
+			if (!Page.IsValid)
+			{
+				return;
+			}
+
 			bool bFound = false;
 
 			// Load the Users file
