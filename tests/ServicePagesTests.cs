@@ -125,6 +125,10 @@ namespace pd.net.Tests
 			b.Click("Body1$ibtnSvcStopAll");
 			Assert.Equal("Stopped", State(b, "WrapRun"));
 			Control(b, "WrapRun", "StartService.aspx");
+
+			Browser.SetUser("stopper@example.com", "stopperpass", "User", "PlainRun");
+			Browser.SignOn("stopper@example.com", "stopperpass").Click("Body1$ibtnSvcStopAll");
+			Assert.Equal("Running", State(b, "WrapRun"));
 		}
 
 		[Fact]

@@ -191,7 +191,9 @@ namespace pd.net.theme {
       DataView dv = new DataView(clsSvcstat.Services);
       dv.RowFilter = "IsFireDaemon = true AND Running = true";
       foreach (DataRowView drv in dv) {
-        clsSvc.StopService(drv["ServiceName"].ToString());
+        if (Session["ServicesText"].ToString() == "*" || IsInArray(drv["ServiceName"].ToString(), (string[])Session["Services"])) {
+          clsSvc.StopService(drv["ServiceName"].ToString());
+        }
       }
 
       clsSvcstat = this.clsSvc.RetrieveServiceStats();
