@@ -78,11 +78,11 @@ namespace pd.net
 			string strUser = sr.ReadToEnd();
 			sr.Close();
 			StreamWriter sw = new StreamWriter(Path.Combine(parentPath, "web.config"));
-			sw.Write(string.Format(strWeb, this.Context.Parameters["ADMINUSER"].ToString().Trim(), this.Context.Parameters["ADMINPASS"].ToString().Trim() ));
+			sw.Write(string.Format(strWeb, this.Context.Parameters["ADMINUSER"].Trim(), this.Context.Parameters["ADMINPASS"].Trim() ));
 			sw.Flush();
 			sw.Close();
 			sw = new StreamWriter(Path.Combine(parentPath, "Users.config"));
-			sw.Write(string.Format(strUser, this.Context.Parameters["AUTHUSER"].ToString().Trim(), classes.PasswordHash.Create(this.Context.Parameters["AUTHPASS"])));
+			sw.Write(string.Format(strUser, this.Context.Parameters["AUTHUSER"].Trim(), classes.PasswordHash.Create(this.Context.Parameters["AUTHPASS"])));
 			sw.Flush();
 			sw.Close();
 		}

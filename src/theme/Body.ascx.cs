@@ -257,8 +257,6 @@ namespace pd.net.theme {
 
     private void ibtnSvcStopStart_Click(object sender, System.Web.UI.ImageClickEventArgs e) {
       if (Session["__SelectedService"] != null) {
-        classes.ListSelection svc = (ListSelection)Session["__SelectedService"];
-
         classes.Services mySvcs = new pd.net.classes.Services();
         if (mySvcs.ServiceStatus(Session["__ServiceName"].ToString())) {
           Response.Redirect(sBaseURL() + "StopService.aspx", true);
@@ -272,7 +270,6 @@ namespace pd.net.theme {
 
     private void ibtnSvcRestart_Click(object sender, System.Web.UI.ImageClickEventArgs e) {
       if (Session["__SelectedService"] != null) {
-        classes.ListSelection svc = (ListSelection)Session["__SelectedService"];
         classes.Services mySvcs = new pd.net.classes.Services();
         if (mySvcs.ServiceStatus(Session["__ServiceName"].ToString())) {
           Response.Redirect(sBaseURL() + "RestartService.aspx", true);

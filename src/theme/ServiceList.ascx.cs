@@ -155,7 +155,7 @@ namespace pd.net.theme
 				objListItem.FilterIsOn = (bool) Session["__Filter"];
 				objListItem.ListItem = e.Item.ItemIndex;
 				objListItem.ServiceStatus = Boolean.Parse(e.Item.Cells[0].Text);
-				Session["__SelectedService"] = (classes.ListSelection) objListItem;
+				Session["__SelectedService"] = objListItem;
 				Session.Add("__ServiceName", GetServiceNameFromIndex(e.Item.ItemIndex));
 				Response.Redirect("Default.aspx", true);
 			}
@@ -168,7 +168,7 @@ namespace pd.net.theme
 				objListItem.FilterIsOn = (bool) Session["__Filter"];
 				objListItem.ListItem = e.Item.ItemIndex;
 				objListItem.ServiceStatus = Boolean.Parse(e.Item.Cells[0].Text);
-				Session["__SelectedService"] = (classes.ListSelection) objListItem;
+				Session["__SelectedService"] = objListItem;
 				Response.Redirect("ViewService.aspx", true);
 			}
 		}

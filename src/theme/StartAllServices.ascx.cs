@@ -30,7 +30,7 @@ namespace pd.net.theme {
 
 				dview.RowFilter = "IsFireDaemon = true AND Running = false";
 				foreach (DataRowView drv in dview) {
-					if (!(svc == "*")) {
+					if (svc != "*") {
 						if (IsInArray((string)drv["ServiceName"], services)) {
 							 Trace.Write("PD Debug", string.Format("Starting: {0}", drv["ServiceName"]));
 							clsSvc.StartService((string) drv["ServiceName"]);

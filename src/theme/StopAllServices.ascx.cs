@@ -35,7 +35,7 @@ namespace pd.net.theme {
 
 				dview.RowFilter = "IsFireDaemon = true AND Running = true";
 				foreach (DataRowView drv in dview) {
-					if (!(svc == "*")) {
+					if (svc != "*") {
 						if (IsInArray((string)drv["ServiceName"], services)) {
 							Trace.Write("PD Debug", string.Format("Stopping: {0}", drv["ServiceName"]));
 							clsSvc.StopService((string) drv["ServiceName"]);
