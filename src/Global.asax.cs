@@ -70,8 +70,7 @@ namespace pd.net {
 						//they're a member of. We need to split that list up into
 						//The array so IsUserRole has something to work with.
 						FormsIdentity id = (FormsIdentity) HttpContext.Current.User.Identity;
-                        string rawRolesString = drRow["Roles"].ToString();
-						string[] strRoles = rawRolesString.Split(' ');
+						string[] strRoles = drRow["Roles"].ToString().Split(' ');
 						HttpContext.Current.User = new System.Security.Principal.GenericPrincipal(id,strRoles);
 					}
 				}

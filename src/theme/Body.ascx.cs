@@ -152,8 +152,7 @@ namespace pd.net.theme {
       string service = oService.ToString();
 
       if (service.StartsWith("FireDaemon Service:")) {
-        int FireDaemonWord = service.IndexOf(":");
-        service = service.Substring(FireDaemonWord + 1);
+        service = service.Substring(service.IndexOf(":") + 1);
       }
       return service;
     }

@@ -321,11 +321,9 @@ namespace pd.net.theme
 		// Returns the row's image, depending on whether the given value refers to FireDaemon.exe
 		protected string GetServiceImage(object oInput)
 		{
-			string strInput;
-			strInput = oInput.ToString();
 			// Case-sensitive substring match, so any path that contains FireDaemon.exe gets the
 			// daemon icon.
-			if (strInput.IndexOf("FireDaemon.exe") != -1)
+			if (oInput.ToString().IndexOf("FireDaemon.exe") != -1)
 				return "theme/images/logo-fd-18x18.gif";
 			return "theme/images/logo-service-18x18.gif";
 		}
