@@ -42,13 +42,13 @@ namespace pd.net.classes
 
 				if (running)
 				{
-					stats.ServiceRunning++;
+					stats.ServicesRunning++;
 					if (fd)
 						stats.FDServicesRunning++;
 				}
 				else
 				{
-					stats.ServiceStopped++;
+					stats.ServicesStopped++;
 					if (fd)
 						stats.FDServicesStopped++;
 				}

@@ -42,7 +42,7 @@ namespace pd.net.classes
 
 		#region Public Properties
 
-		public int ServiceRunning
+		public int ServicesRunning
 		{
 			get
 			{
@@ -54,7 +54,7 @@ namespace pd.net.classes
 			}
 		}
 
-		public int ServiceStopped
+		public int ServicesStopped
 		{
 			get
 			{

@@ -138,8 +138,8 @@ namespace pd.net.theme {
       rptSvcs.DataBind();
       FDServicesRunning.Text = clsSvcstat.FDServicesRunning.ToString();
       FDServicesStopped.Text = clsSvcstat.FDServicesStopped.ToString();
-      ServicesRunning.Text = clsSvcstat.ServiceRunning.ToString();
-      ServicesStopped.Text = clsSvcstat.ServiceStopped.ToString();
+      ServicesRunning.Text = clsSvcstat.ServicesRunning.ToString();
+      ServicesStopped.Text = clsSvcstat.ServicesStopped.ToString();
 
       return;
     }
